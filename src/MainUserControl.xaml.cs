@@ -1314,6 +1314,11 @@ namespace IndiaPalace
         {
             szActionDescription += "Coward!\n";
             show_score();
+            // With all six treasures scored, show_score has already ended the adventure as a win.
+            if (textBox1.Visibility != Visibility.Visible)
+            {
+                return;
+            }
             szActionDescription += "and didn't have TIME to win!\n\n";
             adventure_over();
         }
@@ -1354,6 +1359,11 @@ namespace IndiaPalace
         /// </summary>
         private void adventure_over()
         {
+            // Already ended, as when show_score has ended a won game just before a death.
+            if (textBox1.Visibility != Visibility.Visible)
+            {
+                return;
+            }
             szActionDescription += "\nThe adventure is now over.\n";
             textBox1.Visibility = Visibility.Hidden;
             if (owner != null)
