@@ -477,45 +477,45 @@ namespace IndiaPalace
         {
             switch (noun)
             {
-                // Two cannon objects share the noun CANN: the loaded one (1) is returned when it
-                // is in the given room, otherwise the empty one (18).
+                // Two cannon objects share the noun CANN: the loaded one is returned when it is in
+                // the given room, otherwise the empty one.
                 case NounType.CANN:
-                    if (ob[1].room == room)
-                        return 1;
+                    if (ob[(int)Objects.CANNON].room == room)
+                        return (int)Objects.CANNON;
                     else
-                        return 18;
-                case NounType.DOOR: return 2;
-                case NounType.BOOT: return 3;
+                        return (int)Objects.EMPCAN;
+                case NounType.DOOR: return (int)Objects.DOOR;
+                case NounType.BOOT: return (int)Objects.BOOTS;
                 case NounType.CARP:
-                case NounType.RUG: return 4;
+                case NounType.RUG: return (int)Objects.CARPET;
                 case NounType.MINE:
-                case NounType.PICK: return 5;
+                case NounType.PICK: return (int)Objects.PICK;
                 case NounType.SCIM:
-                case NounType.SWOR: return 6;
+                case NounType.SWOR: return (int)Objects.SCIMITAR;
                 case NounType.STON:
-                case NounType.WALL: return 7;
+                case NounType.WALL: return (int)Objects.STONEWALL;
                 case NounType.PILE:
-                case NounType.RUBB: return 8;
-                case NounType.PHAS: return 9;
+                case NounType.RUBB: return (int)Objects.RUBBLE;
+                case NounType.PHAS: return (int)Objects.PHASER;
                 case NounType.WRAI:
-                case NounType.GUAR: return 10;
+                case NounType.GUAR: return (int)Objects.GUARD;
                 case NounType.COIL:
-                case NounType.ROPE: return 11;
+                case NounType.ROPE: return (int)Objects.ROPE;
                 case NounType.GOLD:
-                case NounType.CROW: return 12;
+                case NounType.CROW: return (int)Objects.CROWN;
                 case NounType.SLAV:
                 case NounType.WOMA:
                     // The same nouns name the awake and the stunned woman; the awake one wins when
-                    // it is in the given room, otherwise the stunned one (14) is returned.
+                    // it is in the given room, otherwise the stunned one is returned.
                     if (ob[(int)Objects.LADY].room == room)
                         return (int)Objects.LADY;
                     else
                         return (int)Objects.ASLEEP;
                 case NounType.MAGI:
-                case NounType.LAMP: return 15;
-                case NounType.RUBY: return 16;
+                case NounType.LAMP: return (int)Objects.LAMP;
+                case NounType.RUBY: return (int)Objects.RUBY;
                 case NounType.CHES:
-                case NounType.JEWE: return 17;
+                case NounType.JEWE: return (int)Objects.JEWELS;
                 default:
                     return 0;
             }
