@@ -87,7 +87,7 @@ namespace IndiaPalace
             p[22] = new place("You are at the top of some slippery steps", 0, 0, 4, 0, 0, 6);
             // Objects with starting room 0 (the stunned woman and the empty cannon) only appear
             // when an action moves them into a room.
-            ob = new adventure_object[19];
+            ob = new adventure_object[(int)Objects.N_OBS];
             ob[0] = new adventure_object("", 0);
             ob[1] = new adventure_object("Loaded cannon", 2);
             ob[2] = new adventure_object("Big wooden door", 3);
@@ -144,7 +144,7 @@ namespace IndiaPalace
                 }
             }
             firsttime = false;
-            for (k = 0; k <= 5; k++)
+            for (k = 0; k <= (int)Directions.DOWN; k++)
             {
                 if (p[cp].exit[k] != 0)
                 {
@@ -454,9 +454,8 @@ namespace IndiaPalace
                 szActionDescription += "The guard will not let you pass!\n";
                 return;
             }
-            // Room 23 is Rooms.INVENTORY: the boots must be carried to go down the steps, not just
-            // be in the same room.
-            if ((cp == (int)Rooms.STEPS) && (direc == (int)Directions.DOWN) && (ob[(int)Objects.BOOTS].room != 23))
+            // The boots must be carried to go down the steps, not just be in the same room.
+            if ((cp == (int)Rooms.STEPS) && (direc == (int)Directions.DOWN) && (ob[(int)Objects.BOOTS].room != (int)Rooms.INVENTORY))
             {
                 szActionDescription += "You slipped on the steps!  You fell & broke your neck!\nYou're dead!\n";
                 show_score();
@@ -709,16 +708,15 @@ namespace IndiaPalace
             }
             else
             {
-                // Saying the word swaps between the pairs NOWHERE/STEPS and INS/ROUGH; 7 is ROUGH
-                // and 5 is INS.
+                // Saying the word swaps between the pairs NOWHERE/STEPS and INS/ROUGH.
                 if (cp == (int)Rooms.NOWHERE)
                     cp = (int)Rooms.STEPS;
                 else if (cp == (int)Rooms.STEPS)
                     cp = (int)Rooms.NOWHERE;
                 else if (cp == (int)Rooms.INS)
-                    cp = 7;
+                    cp = (int)Rooms.ROUGH;
                 else if (cp == (int)Rooms.ROUGH)
-                    cp = 5;
+                    cp = (int)Rooms.INS;
                 else
                     szActionDescription += "Nothing happened.\n";
             }
